@@ -7,10 +7,11 @@ public class AdsInitializer : MonoBehaviour, IUnityAdsInitializationListener
     [SerializeField] private string androidGameId = "YOUR_ANDROID_GAME_ID";
     [SerializeField] private string iosGameId = "YOUR_IOS_GAME_ID";
     [SerializeField] private bool testMode = true;
+    private string gameId;
 
     void Awake()
     {
-        string gameId = androidGameId;
+        gameId = androidGameId;
 #if UNITY_IOS
         gameId = iosGameId;
 #endif
@@ -19,7 +20,7 @@ public class AdsInitializer : MonoBehaviour, IUnityAdsInitializationListener
     IEnumerator Start()
     {
         yield return null; // wait 1 frame
-        Advertisement.Initialize(androidGameId, testMode);
+        Advertisement.Initialize(gameId, testMode, this);
     }
 
 
