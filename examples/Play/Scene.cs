@@ -93,9 +93,7 @@ public class Scene
         health.sfxManager = s.sfx;
         health.audioSource = Add<AudioSource>("hit");
 
-        s.nearMiss.spawner = s.pointZone.spawner = spawner;
         SetSerialized(s.nearMiss, "playerInput", s.playerInput);
-        SetSerialized(s.pointZone, "playerInput", s.playerInput);
         SetSerialized(s.pointZone, "maxNearMissDistance", 4f);
         return s;
     }
