@@ -84,8 +84,8 @@ public class BulletSpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts a new run. It clears ToDestroy objects, refills health, zeroes score and heat, hides
-    /// the leaderboard and restarts the pattern loop.
+    /// Starts a new run. It clears ToDestroy objects, brings the player back, refills health,
+    /// zeroes score and heat, hides the leaderboard and restarts the pattern loop.
     /// </summary>
     public void RestartGame()
     {
@@ -100,6 +100,7 @@ public class BulletSpawner : MonoBehaviour
             }
         }
 
+        healthManager.player.SetActive(true);
         healthManager.hitpoints = healthManager.MaxHealth;
         ScoreManager.Instance.heatBar.gameObject.SetActive(true);
         ScoreManager.Instance.heatButton.gameObject.SetActive(true);

@@ -66,6 +66,7 @@ public class RunTests : SceneTest
         scene.Frame();
 
         Assert.Equal(scene.health.MaxHealth, scene.health.hitpoints);
+        Assert.True(scene.player.activeSelf);
         Assert.Equal((0, 0, "00000000"), (scene.score.totalScore, scene.score.heat, scene.score.scoreText.text));
         Assert.False(scene.restartButton.activeSelf);
         Assert.All(scene.scoreData.leaderboardScoreTexts, text => Assert.False(text.enabled));
