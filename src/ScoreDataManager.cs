@@ -70,11 +70,20 @@ public class DataStorageManager : MonoBehaviour
 
         string encrypted = File.ReadAllText(Path.Combine(Application.persistentDataPath, "save.dat")); // loads  data.
 
-        // On a corrupted file, Base64 decoding or the AES padding check throws, and nothing here
-        // catches it.
-        string decrypted = Decrypt(encrypted); // decrypts
+        SaveWrapper wrapper;
+        try
+        {
+            string decrypted = Decrypt(encrypted); // decrypts
 
-        SaveWrapper wrapper = JsonUtility.FromJson<SaveWrapper>(decrypted); // puts files an array of score data and its hash.
+            wrapper = JsonUtility.FromJson<SaveWrapper>(decrypted); // puts files an array of score data and its hash.
+        }
+        catch (Exception)
+        {
+            // On a corrupted file, Base64 decoding, the AES padding check or the JSON parse
+            // throws. Like a tampered file, it reads as no saved scores.
+            Debug.LogWarning("Save file corrupted!");
+            return new List<int>();
+        }
 
         string recomputedHash = ComputeHash(wrapper.json);// computes a hash once more from score data loaded.
 

@@ -21,14 +21,21 @@ public class ServiceTests : SceneTest
     }
 
     [Fact]
-    public void TamperedSaveReadsAsAnEmptyList()
+    public void TamperedOrTruncatedSaveReadsAsAnEmptyList()
     {
         DataStorageManager storage = DataStorageManager.Instance;
+        string save = Path.Combine(Application.persistentDataPath, "save.dat");
         var wrapper = new SaveWrapper { json = JsonUtility.ToJson(new LeaderboardData(new() { 999 })), hash = "forged" };
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "save.dat"), (string)Call(storage, "Encrypt", JsonUtility.ToJson(wrapper)));
+        File.WriteAllText(save, (string)Call(storage, "Encrypt", JsonUtility.ToJson(wrapper)));
 
         Assert.Empty(storage.Load());
         Assert.Contains("Save file tampered!", Output);
+
+        scene.scoreData.AddScore(5);
+        File.WriteAllText(save, File.ReadAllText(save)[..^5]);
+        Assert.Empty(storage.Load());
+        scene.scoreData.AddScore(7);
+        Assert.Equal(new[] { 7 }, storage.Load());
     }
 
     [Fact]
