@@ -86,13 +86,14 @@ public class InterstitialAdsManager : MonoBehaviour,
     public void OnUnityAdsShowComplete(string adUnitId, UnityAdsShowCompletionState state)
     {
         Debug.Log("Interstitial Closed");
-        // The next ad is loaded only after a completed show. A failed show does not reload.
         LoadAd();
     }
 
     public void OnUnityAdsShowFailure(string adUnitId, UnityAdsShowError error, string message)
     {
         Debug.Log($"Show Failed: {message}");
+        // A show fails when the last load failed too, so the next ad is loaded here as well.
+        LoadAd();
     }
 
     public void OnUnityAdsShowStart(string adUnitId) { }

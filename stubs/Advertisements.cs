@@ -1,12 +1,13 @@
 // Stand-in for the Unity Ads service: it initializes, loads and shows at once and answers the
-// listeners; a shown ad is printed to the console.
+// listeners; a shown ad is printed to the console. A show needs a loaded ad and uses it up.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
 {
     public enum UnityAdsInitializationError { UNKNOWN }
-    public enum UnityAdsLoadError { UNKNOWN }
-    public enum UnityAdsShowError { UNKNOWN }
+    public enum UnityAdsLoadError { UNKNOWN, NO_FILL }
+    public enum UnityAdsShowError { UNKNOWN, NOT_READY }
     public enum UnityAdsShowCompletionState { COMPLETED }
 
     public interface IUnityAdsInitializationListener
@@ -40,10 +41,29 @@ namespace UnityEngine.Advertisements
             initializationListener?.OnInitializationComplete();
         }
 
-        public static void Load(string adUnitId, IUnityAdsLoadListener loadListener) => loadListener.OnUnityAdsAdLoaded(adUnitId);
+        /// <summary>Set by a test: the next load finds no ad to fill it.</summary>
+        public static bool noFillOnNextLoad;
+        private static readonly HashSet<string> loaded = new HashSet<string>();
+
+        public static void Load(string adUnitId, IUnityAdsLoadListener loadListener)
+        {
+            if (noFillOnNextLoad)
+            {
+                noFillOnNextLoad = false;
+                loadListener.OnUnityAdsFailedToLoad(adUnitId, UnityAdsLoadError.NO_FILL, "no fill");
+                return;
+            }
+            loaded.Add(adUnitId);
+            loadListener.OnUnityAdsAdLoaded(adUnitId);
+        }
 
         public static void Show(string adUnitId, IUnityAdsShowListener showListener)
         {
+            if (!loaded.Remove(adUnitId))
+            {
+                showListener.OnUnityAdsShowFailure(adUnitId, UnityAdsShowError.NOT_READY, "not loaded");
+                return;
+            }
             Console.WriteLine($"[ad] {adUnitId} shows");
             showListener.OnUnityAdsShowStart(adUnitId);
             showListener.OnUnityAdsShowComplete(adUnitId, UnityAdsShowCompletionState.COMPLETED);

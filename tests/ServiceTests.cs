@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 public class ServiceTests : SceneTest
@@ -47,10 +48,16 @@ public class ServiceTests : SceneTest
         scene.ads.OnRunEnded();
         scene.ads.OnRunEnded();
         Assert.DoesNotContain("[ad]", Output);
+        Advertisement.noFillOnNextLoad = true;
         scene.ads.OnRunEnded();
         Assert.Contains("[ad] Interstitial1 shows", Output);
-        Assert.Equal(2, Output.Split('\n').Count(line => line.Trim() == "Interstitial Loaded"));
+        Assert.Contains("Load Failed: no fill", Output);
         Assert.Equal(0, scene.ads.runCount);
+
+        // The next show fails for want of an ad and loads one, so the one after shows.
+        for (int run = 0; run < 6; run++) scene.ads.OnRunEnded();
+        Assert.Contains("Show Failed: not loaded", Output);
+        Assert.Equal(2, Output.Split('\n').Count(line => line.Trim() == "[ad] Interstitial1 shows"));
     }
 
     [Fact]
