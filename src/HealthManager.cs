@@ -43,7 +43,8 @@ public class HealthManager : MonoBehaviour
             hitpoints -= 1;
             audioSource.Play();
 
-            if (hitpoints <= 0)
+            // Only the hit that reaches zero ends the run, even when two bullets hit in one step.
+            if (hitpoints == 0)
             {
                 Debug.Log("Player is dead!");
                 sfxManager.PlaySFX(SFX.playerDeath);
