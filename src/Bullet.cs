@@ -47,9 +47,8 @@ public class Bullet : MonoBehaviour
         transform.position += direction * speed * Time.deltaTime;
 
         // 🔥 rotate sprite to facing direction
-        Vector2 dir = (Vector2)(direction);
         // Re-aimed every frame, so the sprite also turns around after Reverse flips the direction.
-        float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+        float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 
         transform.rotation = Quaternion.Euler(0, 0, angle);
     }
