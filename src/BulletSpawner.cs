@@ -105,7 +105,7 @@ public class BulletSpawner : MonoBehaviour
         ScoreManager.Instance.heatBar.gameObject.SetActive(true);
         ScoreManager.Instance.heatButton.gameObject.SetActive(true);
         ScoreManager.Instance.totalScore = 0;
-        ScoreManager.Instance.scoreText.text = ("00000000");
+        ScoreManager.Instance.scoreText.text = "00000000";
         ScoreManager.Instance.heat = 0;
         ScoreManager.Instance.heatBar.value = 0;
 
